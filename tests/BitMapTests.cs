@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+namespace ZalvoZo.Tests
+{
+    public class BitMapTests
+    {
+        private static BitMap init(int size, bool compact)
+        {
+            BitMap map = new BitMap();
+            map.Init(size, size, compact);
+            return map;
+        }
+
+        private static int ring(int x, int y)
+        {
+            return Math.Max(Math.Abs(x), Math.Abs(y));
+        }
+
+        [Theory]
+        [InlineData(15, true, 4)]
+        [InlineData(19, false, 6)]
+        public void initDrawsFinderRingsBlackAtEvenDistances(int size, bool compact, int finder)
+        {
+            BitMap map = init(size, compact);
+            for (int y = -finder; y <= finder; y++)
+            {
+                for (int x = -finder; x <= finder; x++)
+                {
+                    Assert.Equal(ring(x, y) % 2 == 0 ? 1 : 0, map.getValueAt(x, y));
+                }
+            }
+        }
+
+        [Fact]
+        public void initDrawsReferenceGridOnlyInFullRange()
+        {
+            BitMap map = init(37, false);
+            Assert.Equal(-18, map.getMinX());
+            Assert.Equal(18, map.getMaxY());
+            for (int y = -18; y <= 18; y++)
+            {
+                for (int x = -18; x <= 18; x++)
+                {
+                    if (x % 16 == 0 || y % 16 == 0)
+                    {
+                        Assert.Equal((x + y) % 2 == 0 ? 1 : 0, map.getValueAt(x, y));
+                    }
+                }
+            }
+
+            // Compact: nothing beyond the orientation ring at distance 5.
+            map = init(27, true);
+            for (int y = -13; y <= 13; y++)
+            {
+                for (int x = -13; x <= 13; x++)
+                {
+                    if (ring(x, y) > 5)
+                    {
+                        Assert.Equal(-1, map.getValueAt(x, y));
+                    }
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData(15, true, 7)]
+        [InlineData(19, false, 11)]
+        public void placeModeMessageGoesClockwiseRoundTheRing(int size, bool compact, int side)
+        {
+            int half = side / 2;
+            int r = half + 2;
+            // Top left to right, right downward, bottom right to left, left upward.
+            List<(int, int)> places = new List<(int, int)>();
+            for (int k = -half; k <= half; k++)
+            {
+                places.Add((k, -r));
+            }
+            for (int k = -half; k <= half; k++)
+            {
+                places.Add((r, k));
+            }
+            for (int k = half; k >= -half; k--)
+            {
+                places.Add((k, r));
+            }
+            for (int k = half; k >= -half; k--)
+            {
+                places.Add((-r, k));
+            }
+
+            // An irregular pattern, with 0 in the middle of each side where full-range has its grid.
+            int[] bits = new int[4 * side];
+            BitString bs = new BitString();
+            bs.Init();
+            for (int k = 0; k < bits.Length; k++)
+            {
+                bits[k] = (k % side == half && !compact) ? 0 : (k + k / 3) % 2;
+                bs.addBits(bits[k], 1);
+            }
+
+            BitMap map = init(size, compact);
+            map.placeModeMessage(bs, compact);
+            for (int k = 0; k < bits.Length; k++)
+            {
+                Assert.Equal(bits[k], map.getValueAt(places[k].Item1, places[k].Item2));
+            }
+        }
+    }
+}

@@ -229,7 +229,7 @@ namespace ZalvoZo
 
             //x,y
             //1
-            setBit(-1 * ooffset - 1, -ooffset, 0);
+            setBit(-1 * ooffset - 1, ooffset, 0);
             setBit(-1 * ooffset - 1, ooffset + 1, 0);
 
 
@@ -242,7 +242,7 @@ namespace ZalvoZo
             //4
             setBit(ooffset + 1, ooffset, 1);
             //5
-            setBit(ooffset + 1, ooffset + 1, 0);
+            setBit(ooffset, ooffset + 1, 0);
 
 
             //6
@@ -253,7 +253,6 @@ namespace ZalvoZo
 
             //8
             setBit(ooffset, -1 * ooffset - 1, 0);
-            // A corner is set twice (marks 3 and 5), so the final value is the one written last.
             setBit(-1 * ooffset, -1 * ooffset - 1, 1);
 
             //13

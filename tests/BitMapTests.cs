@@ -65,6 +65,22 @@ namespace ZalvoZo.Tests
         }
 
         [Theory]
+        [InlineData(15, true)]
+        [InlineData(19, false)]
+        public void initDrawsTheTwelveOrientationModules(int size, bool compact)
+        {
+            int r = compact ? 5 : 7;
+            BitMap map = init(size, compact);
+            int[,] black = { { -r, -r }, { -r + 1, -r }, { -r, -r + 1 }, { r, -r }, { r, -r + 1 }, { r, r - 1 } };
+            int[,] white = { { -r, r }, { -r, r - 1 }, { -r + 1, r }, { r, r }, { r - 1, r }, { r - 1, -r } };
+            for (int k = 0; k < 6; k++)
+            {
+                Assert.Equal(1, map.getValueAt(black[k, 0], black[k, 1]));
+                Assert.Equal(0, map.getValueAt(white[k, 0], white[k, 1]));
+            }
+        }
+
+        [Theory]
         [InlineData(15, true, 7)]
         [InlineData(19, false, 11)]
         public void placeModeMessageGoesClockwiseRoundTheRing(int size, bool compact, int side)

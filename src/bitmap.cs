@@ -392,7 +392,9 @@ namespace ZalvoZo
                     ymax = ymax - 1;
                 }
 
-                xmax = Math.Abs(x) + 2;
+                // Each band runs out to the corner of the layer's outer ring, which lies as far
+                // from the centre as its outer row or column, shifts included.
+                xmax = Math.Abs(ymax);
                 for (; xmin <= xmax;xmin++)
                 {
                     if ((xmin % 16 != 0) || compact)
@@ -404,7 +406,6 @@ namespace ZalvoZo
 
 
                 ymax = y + 2;
-                int yLimit = Math.Abs(y);
                 xmin = Math.Abs(x) + 2;
                 xmax = Math.Abs(x) + 1;
                 if (xmax % 16 == 0)
@@ -416,6 +417,7 @@ namespace ZalvoZo
                 {
                     xmin++;
                 }
+                int yLimit = xmin;
                 while (ymax <= yLimit)
                 {
                     if ((ymax % 16 != 0) || compact)
@@ -429,7 +431,6 @@ namespace ZalvoZo
                 ymax = Math.Abs(y);
                 ymin = Math.Abs(y + 1);
                 xmin = Math.Abs(x);
-                xmax = x - 2;
                 // On a bottom-side shift, y is also moved so the following sides and layers keep
                 // the extra spacing.
                 if (ymin % 16 == 0)
@@ -443,6 +444,7 @@ namespace ZalvoZo
                     ymax = ymax + 1;
                     y = y - 1;
                 }
+                xmax = -1 * ymax;
                 while (xmin >= xmax)
                 {
                     if ((xmin % 16 != 0) || compact)
@@ -453,7 +455,8 @@ namespace ZalvoZo
                     xmin--;
                 }
 
-                ymax = Math.Abs(y) - 2;
+                // Up from the row inside the bottom band's inner row.
+                ymax = ymin - 1;
                 yLimit = y;
                 xmin = x - 2;
                 xmax = x - 1;

@@ -123,5 +123,90 @@ namespace ZalvoZo.Tests
                 Assert.Equal(bits[k], map.getValueAt(places[k].Item1, places[k].Item2));
             }
         }
+
+        /// <summary>
+        /// Every size in the symbol sizes table: compact 1 to 4 layers, full-range 1 to 32, with
+        /// one grid line more a side after every 15 modules out from the mode-message ring.
+        /// </summary>
+        public static IEnumerable<object[]> symbolSizes()
+        {
+            for (int layers = 1; layers <= 4; layers++)
+            {
+                yield return new object[] { 11 + 4 * layers, true, layers };
+            }
+            for (int layers = 1; layers <= 32; layers++)
+            {
+                yield return new object[] { 15 + 4 * layers + 2 * ((6 + 2 * layers) / 15), false, layers };
+            }
+        }
+
+        [Theory]
+        [MemberData(nameof(symbolSizes))]
+        public void placeDominosFillsEveryFreeModuleOnce(int size, bool compact, int layers)
+        {
+            BitMap map = init(size, compact);
+            int r = compact ? 5 : 7;
+            int half = size / 2;
+            int[,] before = new int[size, size];
+            int free = 0;
+            for (int y = -half; y <= half; y++)
+            {
+                for (int x = -half; x <= half; x++)
+                {
+                    before[x + half, y + half] = map.getValueAt(x, y);
+                    if (before[x + half, y + half] == -1 && ring(x, y) > r)
+                    {
+                        free++;
+                    }
+                }
+            }
+            Assert.Equal(((compact ? 88 : 112) + 16 * layers) * layers, free);
+
+            BitString bs = new BitString();
+            bs.Init();
+            for (int k = 0; k < free + 40; k++)
+            {
+                bs.addBits(k % 3 == 0 ? 1 : 0, 1);
+            }
+            map.placeDominos(bs, compact);
+
+            Assert.Equal(free, free + 40 - bs.getLength());
+            for (int y = -half; y <= half; y++)
+            {
+                for (int x = -half; x <= half; x++)
+                {
+                    int was = before[x + half, y + half];
+                    if (was != -1 || ring(x, y) <= r)
+                    {
+                        Assert.Equal(was, map.getValueAt(x, y));
+                    }
+                    else
+                    {
+                        Assert.NotEqual(-1, map.getValueAt(x, y));
+                    }
+                }
+            }
+        }
+        [Fact]
+        public void placeDominosLaysTheLastBitsInnermostAndTheFirstOutermost()
+        {
+            // 67 x 67, 12 layers: the first bit goes to the outer corner of the outermost layer,
+            // the last two to the innermost layer's first domino, inner module first.
+            BitString bs = new BitString();
+            bs.Init();
+            bs.addBits(1, 1);
+            for (int k = 0; k < 3648 - 3; k++)
+            {
+                bs.addBits(0, 1);
+            }
+            bs.addBits(2, 2);
+
+            BitMap map = init(67, false);
+            map.placeDominos(bs, false);
+            Assert.Equal(1, map.getValueAt(-33, -33));
+            Assert.Equal(0, map.getValueAt(-31, -33));
+            Assert.Equal(1, map.getValueAt(-7, -9));
+            Assert.Equal(0, map.getValueAt(-7, -8));
+        }
     }
 }

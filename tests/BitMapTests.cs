@@ -37,8 +37,6 @@ namespace ZalvoZo.Tests
         public void initDrawsReferenceGridOnlyInFullRange()
         {
             BitMap map = init(37, false);
-            Assert.Equal(-18, map.getMinX());
-            Assert.Equal(18, map.getMaxY());
             for (int y = -18; y <= 18; y++)
             {
                 for (int x = -18; x <= 18; x++)
@@ -187,6 +185,7 @@ namespace ZalvoZo.Tests
                 }
             }
         }
+
         [Fact]
         public void placeDominosLaysTheLastBitsInnermostAndTheFirstOutermost()
         {

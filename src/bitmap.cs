@@ -297,17 +297,19 @@ namespace ZalvoZo
             {
                 ooffset = 4;
             }
+            // Full-range sides skip their middle module, which lies on the reference grid.
+            int gridAt = compact ? size : size / 2;
             int y = -1 * ooffset - 1;
             int x = -1 * ooffset + 1;
             for (int k = 0; k < size; k++)
             {
                 if (bs.getAndRemoveBits(1) == 0)
                 {
-                    setBit(x + k, y, WHITE);
+                    setBit(x + (k < gridAt ? k : k + 1), y, WHITE);
                 }
                 else
                 {
-                    setBit(x + k, y, BLACK);
+                    setBit(x + (k < gridAt ? k : k + 1), y, BLACK);
                 }
             }
             y = -1 * ooffset + 1;
@@ -316,11 +318,11 @@ namespace ZalvoZo
             {
                 if (bs.getAndRemoveBits(1) == 0)
                 {
-                    setBit(x, y + k, WHITE);
+                    setBit(x, y + (k < gridAt ? k : k + 1), WHITE);
                 }
                 else
                 {
-                    setBit(x, y + k, BLACK);
+                    setBit(x, y + (k < gridAt ? k : k + 1), BLACK);
                 }
             }
             y = ooffset + 1;
@@ -329,11 +331,11 @@ namespace ZalvoZo
             {
                 if (bs.getAndRemoveBits(1) == 0)
                 {
-                    setBit(x + k, y, WHITE);
+                    setBit(x + (k < gridAt ? k : k + 1), y, WHITE);
                 }
                 else
                 {
-                    setBit(x + k, y, BLACK);
+                    setBit(x + (k < gridAt ? k : k + 1), y, BLACK);
                 }
             }
             y = -1 * ooffset + 1;
@@ -342,11 +344,11 @@ namespace ZalvoZo
             {
                 if (bs.getAndRemoveBits(1) == 0)
                 {
-                    setBit(x, y + k, WHITE);
+                    setBit(x, y + (k < gridAt ? k : k + 1), WHITE);
                 }
                 else
                 {
-                    setBit(x, y + k, BLACK);
+                    setBit(x, y + (k < gridAt ? k : k + 1), BLACK);
                 }
             }
         }

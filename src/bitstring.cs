@@ -53,7 +53,7 @@ namespace ZalvoZo
         {
             if (val == null)
             {
-                return 1;
+                return (int)Math.Pow(2, bits) - 1;
             }
 
             if (bits < val.Length)

@@ -79,38 +79,34 @@ namespace ZalvoZo.Tests
         }
 
         [Theory]
-        [InlineData(15, true, 7)]
-        [InlineData(19, false, 11)]
-        public void placeModeMessageGoesClockwiseRoundTheRing(int size, bool compact, int side)
+        [InlineData(15, true, 3)]
+        [InlineData(19, false, 5)]
+        public void placeModeMessageGoesClockwiseRoundTheRing(int size, bool compact, int half)
         {
-            int half = side / 2;
-            int r = half + 2;
-            // Top left to right, right downward, bottom right to left, left upward.
+            int r = compact ? 5 : 7;
+            // Top left to right, right downward, bottom right to left, left upward; full-range
+            // sides step over their middle module, which belongs to the reference grid.
+            List<int> offsets = new List<int>();
+            for (int k = -half; k <= half; k++)
+            {
+                if (compact || k != 0)
+                {
+                    offsets.Add(k);
+                }
+            }
             List<(int, int)> places = new List<(int, int)>();
-            for (int k = -half; k <= half; k++)
-            {
-                places.Add((k, -r));
-            }
-            for (int k = -half; k <= half; k++)
-            {
-                places.Add((r, k));
-            }
-            for (int k = half; k >= -half; k--)
-            {
-                places.Add((k, r));
-            }
-            for (int k = half; k >= -half; k--)
-            {
-                places.Add((-r, k));
-            }
+            offsets.ForEach(k => places.Add((k, -r)));
+            offsets.ForEach(k => places.Add((r, k)));
+            offsets.ForEach(k => places.Add((-k, r)));
+            offsets.ForEach(k => places.Add((-r, -k)));
 
-            // An irregular pattern, with 0 in the middle of each side where full-range has its grid.
-            int[] bits = new int[4 * side];
+            // An irregular pattern.
+            int[] bits = new int[4 * offsets.Count];
             BitString bs = new BitString();
             bs.Init();
             for (int k = 0; k < bits.Length; k++)
             {
-                bits[k] = (k % side == half && !compact) ? 0 : (k + k / 3) % 2;
+                bits[k] = (k + k / 3) % 2;
                 bs.addBits(bits[k], 1);
             }
 

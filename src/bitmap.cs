@@ -229,35 +229,35 @@ namespace ZalvoZo
 
             //x,y
             //1
-            setBit(-1 * ooffset - 1, ooffset, 0);
-            setBit(-1 * ooffset - 1, ooffset + 1, 0);
+            setBit(-1 * ooffset - 1, ooffset, WHITE);
+            setBit(-1 * ooffset - 1, ooffset + 1, WHITE);
 
 
             //2
-            setBit(-1 * ooffset, ooffset + 1, 0);
+            setBit(-1 * ooffset, ooffset + 1, WHITE);
             //3
-            setBit(ooffset + 1, ooffset + 1, 0);
+            setBit(ooffset + 1, ooffset + 1, WHITE);
 
 
             //4
-            setBit(ooffset + 1, ooffset, 1);
+            setBit(ooffset + 1, ooffset, BLACK);
             //5
-            setBit(ooffset, ooffset + 1, 0);
+            setBit(ooffset, ooffset + 1, WHITE);
 
 
             //6
-            setBit(ooffset + 1, -1 * ooffset, 1);
+            setBit(ooffset + 1, -1 * ooffset, BLACK);
             //7
-            setBit(ooffset + 1, -1 * ooffset - 1, 1);
+            setBit(ooffset + 1, -1 * ooffset - 1, BLACK);
 
 
             //8
-            setBit(ooffset, -1 * ooffset - 1, 0);
-            setBit(-1 * ooffset, -1 * ooffset - 1, 1);
+            setBit(ooffset, -1 * ooffset - 1, WHITE);
+            setBit(-1 * ooffset, -1 * ooffset - 1, BLACK);
 
             //13
-            setBit(-1 * ooffset - 1, -1 * ooffset - 1, 1);
-            setBit(-1 * ooffset - 1, -1 * ooffset, 1);
+            setBit(-1 * ooffset - 1, -1 * ooffset - 1, BLACK);
+            setBit(-1 * ooffset - 1, -1 * ooffset, BLACK);
         }
 
         /// <summary>

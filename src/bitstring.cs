@@ -63,7 +63,7 @@ namespace ZalvoZo
             }
             else
             {
-                s = (string)val.Clone();
+                s = val;
                 val = "";
                 while (s.Length < bits)
                 {
@@ -92,7 +92,7 @@ namespace ZalvoZo
             }
             else
             {
-                s = (string)val.Clone();
+                s = val;
                 val = "";
             }
 
@@ -105,12 +105,10 @@ namespace ZalvoZo
         /// </summary>
         public int bitsToInt()
         {
-            char[] s_array = s.ToCharArray();
-
             int value = 0;
             for (int k = 0; k < s.Length; k++)
             {
-                value = (((value) << 1) + (s_array[k]) - 0x30);
+                value = (value << 1) + s[k] - 0x30;
             }
             return value;
         }

@@ -124,10 +124,10 @@ namespace ZalvoZo
             h = hh;
             m_IsCompact = compact;
             // For h = 15, (15 - 1) / 2 = 7, so rows run from -7 to 7 around the centre.
-            m_MinY = -1 * (((h) - 1) / 2);
-            m_MinX = -1 * (((w) - 1) / 2);
-            m_MaxY = (((h) - 1) / 2);
-            m_MaxX = (((w) - 1) / 2);
+            m_MinY = -1 * ((h - 1) / 2);
+            m_MinX = -1 * ((w - 1) / 2);
+            m_MaxY = (h - 1) / 2;
+            m_MaxX = (w - 1) / 2;
 
             for (int x = 0; x < w; x++)
             {//cols
@@ -178,8 +178,7 @@ namespace ZalvoZo
 
         public int getValueAt(int x, int y)
         {
-            int value = m_BitMatrix[x + Math.Abs(m_MinX), y + Math.Abs(m_MinY)];
-            return value;
+            return m_BitMatrix[x + Math.Abs(m_MinX), y + Math.Abs(m_MinY)];
         }
 
         /// <summary>

@@ -197,14 +197,14 @@ namespace ZalvoZo
             {
                 for (int k = -1 * faoffset; k <= faoffset; k++)
                 {
-                    int tmp = Math.Abs(j);
-                    if (Math.Abs(k) > tmp)
+                    int distance = Math.Abs(j);
+                    if (Math.Abs(k) > distance)
                     {
-                        tmp = Math.Abs(k);
+                        distance = Math.Abs(k);
                     }
                     // The +1 makes distance 0 odd, so the centre module is black.
-                    tmp = tmp + 1;
-                    if (tmp % 2 == 0)
+                    distance = distance + 1;
+                    if (distance % 2 == 0)
                     {
                         setBit(j, k, WHITE);
                     }
